@@ -69,7 +69,8 @@ public class PlayerSoundControl : MonoBehaviour
 
     public void HeadSound()
     {
-
+        PlayerControl.repeatSet.currentState = RepeatStateMachine.AnimalsStates.PlayAction;
+        PlayerControl.PlayAudio(Random.Range(0, 2) == 0 ? HeadAudio1 : HeadAudio2, false);
     }
 
     /// <summary>
