@@ -1,0 +1,55 @@
+using System;
+using System.IO;
+using Area730.CrossPromo;
+using UnityEngine;
+using Xunit;
+
+// The engine and PlayerPrefsKey are static: one test at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Starts each test on a fresh stand-in host, as a new launch of the game.
+/// </summary>
+public abstract class HostTest
+{
+    protected HostTest()
+    {
+        Host.Reset();
+        PlayerPrefsKey.IsFirstLoad = true;
+        PlayerPrefsKey.IsShowNetMore = false;
+        PlayerPrefsKey.CurrentState = PlayerPrefsKey.PlayerState.Control;
+        PlayerPrefsKey.SceneChangeTimes = 0;
+        PlayerPrefsKey.ShowSceneAdsTimes = 1;
+        PlayerPrefsKey.MoreCloseTime = -1;
+        MobileAdsManager.Instance = null;
+        CrossPromoController.Instance = new CrossPromoController();
+        InControl.InputManager.ActiveDevice = new InControl.InputDevice();
+    }
+
+    protected static void Frames(int count)
+    {
+        for (var i = 0; i < count; i++)
+        {
+            Host.PlayFrame();
+        }
+    }
+
+    /// <summary>
+    /// What the game logs while the action runs.
+    /// </summary>
+    protected static string Log(Action action)
+    {
+        var log = new StringWriter();
+        var console = Console.Out;
+        Console.SetOut(log);
+        try
+        {
+            action();
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        return log.ToString();
+    }
+}
