@@ -9,7 +9,6 @@ using UnityEngine.SceneManagement;
 public static class Example
 {
     private static UIOutDoor Screen;
-    private static ScreenShotControl ScreenShot;
 
     public static void Main()
     {
@@ -18,28 +17,7 @@ public static class Example
         Print("landing screen");
 
         SceneManager.LoadScene("OutScene");
-        new GameObject("MobileAdsManager").AddComponent<MobileAdsManager>();
-        var cat = new GameObject("Cat");
-        cat.AddComponent<Animator>();
-        cat.AddComponent<AudioSource>();
-        cat.AddComponent<PlayerAniController>().repeatSet = cat.AddComponent<RepeatStateMachine>();
-        new GameObject("FadeIn").AddComponent<CanvasGroup>().gameObject.AddComponent<FadeIn>();
-        ScreenShot = new GameObject("ScreenShot").AddComponent<ScreenShotControl>();
-        ScreenShot.ScreenShotPanel = Panel("ScreenShotPanel");
-        var walkHint = new GameObject("WalkHint").AddComponent<Animator>();
-        walkHint.enabled = false;
-
-        var canvas = new GameObject("Canvas");
-        canvas.SetActive(false);
-        Screen = canvas.AddComponent<UIOutDoor>();
-        Screen.MoreAppPanel = Panel("MoreAppPanel");
-        Screen.MoreAppPanel.AddComponent<UIMore>();
-        Screen.RatePanel = Panel("RatePanel");
-        Screen.ExitPanel = Panel("ExitPanel");
-        Screen.DownLoadPanel = Panel("DownLoadPanel");
-        Screen.WalkAnimator = walkHint;
-        canvas.SetActive(true);
-
+        Screen = BuildOutdoorScreen();
         Host.PlayFrame();
         Print("outdoor screen");
         for (var i = 1; i <= 2; i++)
@@ -57,6 +35,32 @@ public static class Example
         Print("15 frames later, fade " + FadeIn.Instance.GetComponent<CanvasGroup>().alpha);
     }
 
+    /// <summary>
+    /// The outdoor screen's objects, wired as its scene holds them; the cat and the screenshot
+    /// control are left for UIOutDoor to find.
+    /// </summary>
+    public static UIOutDoor BuildOutdoorScreen()
+    {
+        new GameObject("MobileAdsManager").AddComponent<MobileAdsManager>();
+        var cat = new GameObject("Cat");
+        cat.AddComponent<Animator>();
+        cat.AddComponent<AudioSource>();
+        cat.AddComponent<PlayerAniController>().repeatSet = cat.AddComponent<RepeatStateMachine>();
+        new GameObject("FadeIn").AddComponent<CanvasGroup>().gameObject.AddComponent<FadeIn>();
+        new GameObject("ScreenShot").AddComponent<ScreenShotControl>().ScreenShotPanel = Panel("ScreenShotPanel");
+        var walkHint = new GameObject("WalkHint").AddComponent<Animator>();
+        walkHint.enabled = false;
+
+        var screen = new GameObject("Canvas").AddComponent<UIOutDoor>();
+        screen.MoreAppPanel = Panel("MoreAppPanel");
+        screen.MoreAppPanel.AddComponent<UIMore>();
+        screen.RatePanel = Panel("RatePanel");
+        screen.ExitPanel = Panel("ExitPanel");
+        screen.DownLoadPanel = Panel("DownLoadPanel");
+        screen.WalkAnimator = walkHint;
+        return screen;
+    }
+
     private static GameObject Panel(string name)
     {
         var panel = new GameObject(name);
@@ -66,7 +70,7 @@ public static class Example
 
     private static void Print(string step)
     {
-        var panels = Screen == null ? new GameObject[0] : new[] { Screen.MoreAppPanel, Screen.RatePanel, Screen.ExitPanel, Screen.DownLoadPanel, ScreenShot.ScreenShotPanel };
+        var panels = Screen == null ? new GameObject[0] : new[] { Screen.MoreAppPanel, Screen.RatePanel, Screen.ExitPanel, Screen.DownLoadPanel, Screen.ScreenShot.ScreenShotPanel };
         var open = string.Join(", ", panels.Where(p => p.activeSelf).Select(p => p.name));
         var banner = MobileAdsManager.Instance && MobileAdsManager.Instance.BannerShown;
         Console.WriteLine($"{step}: scene {SceneManager.GetActiveScene().name}; open panels [{open}]; timeScale {Time.timeScale}; banner {(banner ? "shown" : "hidden")}");

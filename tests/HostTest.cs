@@ -20,10 +20,10 @@ public abstract class HostTest
         PlayerPrefsKey.CurrentState = PlayerPrefsKey.PlayerState.Control;
         PlayerPrefsKey.SceneChangeTimes = 0;
         PlayerPrefsKey.ShowSceneAdsTimes = 1;
-        PlayerPrefsKey.MoreCloseTime = -1;
         MobileAdsManager.Instance = null;
         CrossPromoController.Instance = new CrossPromoController();
         InControl.InputManager.ActiveDevice = new InControl.InputDevice();
+        UnityEngine.EventSystems.EventSystem.current = new UnityEngine.EventSystems.EventSystem();
     }
 
     protected static void Frames(int count)
