@@ -84,7 +84,6 @@ namespace UnityEngine
 
     public enum TextAnchor
     {
-        UpperCenter,
         LowerCenter
     }
 

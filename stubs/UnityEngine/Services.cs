@@ -6,7 +6,6 @@ namespace UnityEngine
 {
     public enum KeyCode
     {
-        None,
         Escape
     }
 
@@ -53,7 +52,6 @@ namespace UnityEngine
     public enum ShadowQuality
     {
         Disable,
-        HardOnly,
         All
     }
 
