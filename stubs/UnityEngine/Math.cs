@@ -65,7 +65,12 @@ namespace UnityEngine
 
     public static class Random
     {
-        private static readonly System.Random Source = new System.Random();
+        private static System.Random Source = new System.Random();
+
+        public static void InitState(int seed)
+        {
+            Source = new System.Random(seed);
+        }
 
         public static float Range(float minInclusive, float maxInclusive)
         {
