@@ -74,7 +74,7 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public static Camera main => GameObject.All.FirstOrDefault(g => g.activeSelf && g.tag == "MainCamera")?.GetComponent<Camera>();
+        public static Camera main => GameObject.Active<Camera>().FirstOrDefault(c => c.CompareTag("MainCamera"));
     }
 
     public class CanvasGroup : Component

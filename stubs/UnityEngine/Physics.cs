@@ -43,17 +43,18 @@ namespace UnityEngine
             var nearest = maxDistance;
             foreach (var collider in Colliders(null).Where(c => (layerMask & (1 << c.gameObject.layer)) != 0))
             {
+                Vector3 min = collider.Min, max = collider.Max;
                 // Slab test; a ray that starts inside a box does not hit it.
                 float near = 0, far = nearest;
                 for (var i = 0; i < 3 && near <= far; i++)
                 {
                     if (Mathf.Abs(ray[i]) < 1e-6f)
                     {
-                        near = origin[i] < collider.Min[i] || origin[i] > collider.Max[i] ? float.MaxValue : near;
+                        near = origin[i] < min[i] || origin[i] > max[i] ? float.MaxValue : near;
                         continue;
                     }
-                    var enter = (collider.Min[i] - origin[i]) / ray[i];
-                    var exit = (collider.Max[i] - origin[i]) / ray[i];
+                    var enter = (min[i] - origin[i]) / ray[i];
+                    var exit = (max[i] - origin[i]) / ray[i];
                     near = System.Math.Max(near, System.Math.Min(enter, exit));
                     far = System.Math.Min(far, System.Math.Max(enter, exit));
                 }
@@ -73,7 +74,7 @@ namespace UnityEngine
 
         internal static IEnumerable<Collider> Colliders(GameObject except)
         {
-            return GameObject.All.Where(g => g.activeSelf && g != except).SelectMany(g => g.Components).OfType<Collider>();
+            return GameObject.Active<Collider>().Where(c => c.gameObject != except);
         }
 
         // Moves an object by motion and stops it on the top of a collider it comes down on.
@@ -83,11 +84,11 @@ namespace UnityEngine
             var to = from + motion;
             foreach (var collider in Colliders(transform.gameObject))
             {
-                var top = collider.Max.y;
-                if (to.x >= collider.Min.x && to.x <= collider.Max.x && to.z >= collider.Min.z && to.z <= collider.Max.z
-                    && from.y >= top - 0.001f && to.y <= top + 0.001f)
+                Vector3 min = collider.Min, max = collider.Max;
+                if (to.x >= min.x && to.x <= max.x && to.z >= min.z && to.z <= max.z
+                    && from.y >= max.y - 0.001f && to.y <= max.y + 0.001f)
                 {
-                    to.y = top;
+                    to.y = max.y;
                     transform.position = to;
                     return true;
                 }
