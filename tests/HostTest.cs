@@ -26,6 +26,19 @@ public abstract class HostTest
         UnityEngine.EventSystems.EventSystem.current = new UnityEngine.EventSystems.EventSystem();
     }
 
+    /// <summary>
+    /// A floor whose top is at y = 0, and the scene's AudioManager.
+    /// </summary>
+    protected static GameObject FloorAndAudio()
+    {
+        new GameObject("AudioManager").AddComponent<AudioSource>().gameObject.AddComponent<AudioManager>();
+        var floor = new GameObject("Floor") { tag = "Floor" };
+        var box = floor.AddComponent<Collider>();
+        box.center = new Vector3(0, -0.5f, 0);
+        box.size = new Vector3(40, 1, 40);
+        return floor;
+    }
+
     protected static void Frames(int count)
     {
         for (var i = 0; i < count; i++)

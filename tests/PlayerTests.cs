@@ -11,10 +11,7 @@ public class PlayerTests : HostTest
 
     public PlayerTests()
     {
-        var floor = new GameObject("Floor");
-        var box = floor.AddComponent<Collider>();
-        box.center = new Vector3(0, -0.5f, 0);
-        box.size = new Vector3(40, 1, 40);
+        FloorAndAudio();
     }
 
     private PlayerMove RigidbodyPlayer(Vector3 position)
@@ -36,7 +33,6 @@ public class PlayerTests : HostTest
 
     private PlayerMoveController ControllerPlayer()
     {
-        new GameObject("AudioManager").AddComponent<AudioSource>().gameObject.AddComponent<AudioManager>();
         var player = new GameObject("Player");
         player.AddComponent<CharacterController>();
         player.AddComponent<Animator>();

@@ -11,11 +11,7 @@ public class WorldTests : HostTest
 
     public WorldTests()
     {
-        Floor = new GameObject("Floor") { tag = "Floor" };
-        var box = Floor.AddComponent<Collider>();
-        box.center = new Vector3(0, -0.5f, 0);
-        box.size = new Vector3(40, 1, 40);
-        new GameObject("AudioManager").AddComponent<AudioSource>().gameObject.AddComponent<AudioManager>();
+        Floor = FloorAndAudio();
     }
 
     private AnimalsAI Animal()
