@@ -259,9 +259,7 @@ public class PlayerMove : MonoBehaviour
     {
         // Help the character turn faster (this is in addition to root rotation in the animation)
         float turnSpeed = Mathf.Lerp(50f, 100f, 5);
-        // Uses the fixed step although it is called from Update, so turn rate per second depends
-        // on frame rate.
-        transform.Rotate(0, m_TurnAmount * turnSpeed * Time.fixedDeltaTime, 0);
+        transform.Rotate(0, m_TurnAmount * turnSpeed * Time.deltaTime, 0);
     }
 
     // Buttton Event

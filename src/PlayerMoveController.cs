@@ -78,8 +78,7 @@ public class PlayerMoveController : MonoBehaviour
         // 判断是否在跳跃
         if (JumpFall)
         {
-            // Gravity uses the fixed step inside Update, so fall speed depends on frame rate.
-            moveDirection.y -= 9.8f * Time.fixedDeltaTime;
+            moveDirection.y -= 9.8f * Time.deltaTime;
             if (playerChara.isGrounded)
             {
                 moveDirection.y = -1;
@@ -89,7 +88,7 @@ public class PlayerMoveController : MonoBehaviour
         }
         else if (JumpUp)
         {
-            moveDirection.y -= 9.8f * Time.fixedDeltaTime;
+            moveDirection.y -= 9.8f * Time.deltaTime;
             // Switches from rising to falling on the first frame the height stops increasing.
             if (transform.position.y < BeforePosY)
             {
@@ -146,7 +145,7 @@ public class PlayerMoveController : MonoBehaviour
             playerAnimator.SetFloat("MoveSpeed", 0);
         }
 
-        playerChara.Move(Direct * Time.fixedDeltaTime * Speed);
+        playerChara.Move(Direct * Time.deltaTime * Speed);
     }
 
     void ApplyExtraTurnRotation()
@@ -154,7 +153,7 @@ public class PlayerMoveController : MonoBehaviour
         // Blends between stationary (40) and moving (60) turn rates by forward input; Lerp clamps,
         // so backward input uses 40.
         float turnSpeed = Mathf.Lerp(m_StationaryTurnSpeed, m_MovingTurnSpeed, m_ForwardAmount);
-        transform.Rotate(0, m_TurnAmount * turnSpeed * Time.fixedDeltaTime, 0);
+        transform.Rotate(0, m_TurnAmount * turnSpeed * Time.deltaTime, 0);
     }
 
     public void Scratching()

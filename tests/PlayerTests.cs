@@ -171,6 +171,11 @@ public class PlayerTests : HostTest
         Pad.LeftStick.Y = 1;
         Frames(50);
         Assert.Equal(2, player.transform.position.z, 1);
+        // A second at 25 frames a second walks as far as a second at 50.
+        Time.captureFramerate = 25;
+        Frames(25);
+        Assert.Equal(4, player.transform.position.z, 1);
+        Time.captureFramerate = 0;
         Pad.LeftStick.Y = 0;
         Frames(1);
         Assert.True(player.IsCanJump());

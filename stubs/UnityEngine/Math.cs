@@ -102,7 +102,9 @@ namespace UnityEngine
         public static float time;
         public static float timeScale = 1;
         public static float fixedDeltaTime = 0.02f;
-        // The host plays fixed frames of 1/50 s, scaled as the engine scales them.
-        public static float deltaTime => fixedDeltaTime * timeScale;
+        // Frames per second the host plays; 0 plays frames as long as the physics step.
+        public static int captureFramerate;
+        // Scaled as the engine scales it.
+        public static float deltaTime => (captureFramerate > 0 ? 1f / captureFramerate : fixedDeltaTime) * timeScale;
     }
 }
