@@ -41,7 +41,10 @@ public class QualitySet : MonoBehaviour
                     BloomSet.enabled = false;
                 }
 
-                AntiSet.enabled = false;
+                if (AntiSet)
+                {
+                    AntiSet.enabled = false;
+                }
 
                 if(ColorCorSet)
                 {
@@ -62,7 +65,10 @@ public class QualitySet : MonoBehaviour
                     BloomSet.enabled = false;
                 }
 
-                AntiSet.enabled = false;
+                if (AntiSet)
+                {
+                    AntiSet.enabled = false;
+                }
 
                 if (ColorCorSet)
                 {
@@ -82,7 +88,10 @@ public class QualitySet : MonoBehaviour
                     BloomSet.enabled = true;
                 }
 
-                AntiSet.enabled = true;
+                if (AntiSet)
+                {
+                    AntiSet.enabled = true;
+                }
 
                 if (ColorCorSet)
                 {

@@ -170,13 +170,16 @@ public class WorldTests : HostTest
         Assert.Equal(cat.MoveTarget.position, cat.GetPos());
     }
 
-    private static QualitySet Quality(string device)
+    private static QualitySet Quality(string device, bool antialiasing = true)
     {
         SystemInfo.graphicsDeviceVersion = device;
         var camera = new GameObject("Camera") { tag = "MainCamera" };
         camera.AddComponent<Camera>();
         camera.AddComponent<BloomOptimized>();
-        camera.AddComponent<Antialiasing>();
+        if (antialiasing)
+        {
+            camera.AddComponent<Antialiasing>();
+        }
         camera.AddComponent<ColorCorrectionCurves>();
         var quality = new GameObject("Quality").AddComponent<QualitySet>();
         Frames(1);
@@ -199,6 +202,14 @@ public class WorldTests : HostTest
     {
         Quality("OpenGL ES 2.0 build 1.0");
         AssertQuality(ShadowQuality.Disable, 0.5f, false, false, 30);
+    }
+
+    [Fact]
+    public void QualityWithoutAntialiasingSetsTheOtherEffects()
+    {
+        Quality("OpenGL ES 2.0", antialiasing: false);
+        Assert.False(Camera.main.GetComponent<ColorCorrectionCurves>().enabled);
+        Assert.Equal(30, Application.targetFrameRate);
     }
 
     [Fact]
