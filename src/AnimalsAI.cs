@@ -198,8 +198,8 @@ public class AnimalsAI : MonoBehaviour
     /// </summary>
     void UpdateHit()
     {
-        //如果Animator的內存動畫是Get_Hit 則保持為Hit
-        if (Aniset.GetCurrentAnimatorStateInfo(0).IsName("Get_Hit"))
+        //如果Hit還沒被Animator取用，或動畫是(或正轉入)Get_Hit 則保持為Hit
+        if (Aniset.GetBool("Hit") || Aniset.GetCurrentAnimatorStateInfo(0).IsName("Get_Hit") || Aniset.GetNextAnimatorStateInfo(0).IsName("Get_Hit"))
             return;
         else//不是get_hit 則回Idle
             EnterIdle();

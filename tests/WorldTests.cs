@@ -75,7 +75,11 @@ public class WorldTests : HostTest
         Assert.Equal(AnimalsAI.AIState.Hit, animal.CurrentState);
         Assert.Equal(true, animator.Parameters["Hit"]);
         Assert.Contains(animal.HitClip, AudioManager.Instance.GetComponent<AudioSource>().Playing);
+        // The animator takes the trigger only after this frame's Update.
+        Frames(1);
+        Assert.Equal(AnimalsAI.AIState.Hit, animal.CurrentState);
 
+        animator.Parameters["Hit"] = false;
         animator.CurrentState = new AnimatorStateInfo("Get_Hit");
         Frames(5);
         Assert.Equal(AnimalsAI.AIState.Hit, animal.CurrentState);

@@ -15,6 +15,7 @@ namespace UnityEngine
         public void SetBool(string name, bool value) => Parameters[name] = value;
         public void SetTrigger(string name) => Parameters[name] = true;
         public float GetFloat(string name) => Parameters.TryGetValue(name, out var value) ? (float)value : 0;
+        public bool GetBool(string name) => Parameters.TryGetValue(name, out var value) && (bool)value;
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => CurrentState;
         public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) => NextState;
     }
