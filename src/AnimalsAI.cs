@@ -26,6 +26,12 @@ public class AnimalsAI : MonoBehaviour
     private float IdleTime, DeathTime;
     private float MaxInvisibleTime = 5f, InvisibleTime;
 
+    void Awake()
+    {
+        // Taken before the first OnEnable, which sets the random skin.
+        MeshRender = GetComponentInChildren<SkinnedMeshRenderer>();
+    }
+
     // Use this for initialization
     void Start()
     {
@@ -34,7 +40,6 @@ public class AnimalsAI : MonoBehaviour
         //抓取Component
         CharaSet = GetComponent<CharacterController>();
         Aniset = GetComponent<Animator>();
-        MeshRender = GetComponentInChildren<SkinnedMeshRenderer>();
     }
 
     private void OnEnable()
