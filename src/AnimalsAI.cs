@@ -19,7 +19,7 @@ public class AnimalsAI : MonoBehaviour
     public bool IsRandomSkin;
     public AudioClip HitClip;
 
-    private Vector3 TargertPos = Vector3.zero, SetVec = Vector3.zero;
+    private Vector3 TargetPos = Vector3.zero, SetVec = Vector3.zero;
     private CharacterController CharaSet;
     private Animator Aniset;
     private SkinnedMeshRenderer MeshRender;
@@ -116,7 +116,7 @@ public class AnimalsAI : MonoBehaviour
         // only. If it misses a Floor-tagged collider, the animal waits a full MaxIdleTime again.
         if (Physics.Raycast(CheckVec, Vector3.down, out Hit, 50, 1 << LayerMask.NameToLayer("Default")) && Hit.collider.CompareTag("Floor"))
         {
-            TargertPos = Hit.point;
+            TargetPos = Hit.point;
 
             //判斷走走停停的兩種狀態(一般/慢走)
             if (Random.Range(0, 2) == 0)
@@ -140,7 +140,7 @@ public class AnimalsAI : MonoBehaviour
     /// </summary>
     void UpdateMove()
     {
-        if (Vector3.Distance(transform.position, TargertPos) <= 0.5f)
+        if (Vector3.Distance(transform.position, TargetPos) <= 0.5f)
         {
             //如果到目的地 進入Idle
             EnterIdle();
@@ -148,7 +148,7 @@ public class AnimalsAI : MonoBehaviour
         else
         {
             //移動至目標地
-            Vector3 DirVec = (IgnoreY(TargertPos) - IgnoreY(transform.position)).normalized;
+            Vector3 DirVec = (IgnoreY(TargetPos) - IgnoreY(transform.position)).normalized;
 
             // Turns 10% of the way toward the target each frame instead of snapping.
             transform.forward = Vector3.LerpUnclamped(transform.forward, DirVec, .1f);

@@ -451,9 +451,9 @@ public class PlayerMove : MonoBehaviour
     /// <summary>
     /// Called from animation events; both values play the same clip.
     /// </summary>
-    public void OnStepCall(int tyep)
+    public void OnStepCall(int type)
     {
-        if (tyep == 1)
+        if (type == 1)
         {
             AudioSet.PlayOneShot(MoveClip);                                        // 播放脚步音效
         }
