@@ -14,12 +14,11 @@ public class PlayerMove : MonoBehaviour
     [HideInInspector]
     public float onWallvelocity = 5f;
     public float jumpVelocity = 5f;                    //跳跃速度
-                                                       /// <summary>
-                                                       /// Working floor for vertical speed, reset every
-                                                       /// frame by JumpSpeed to velocityLimitMin on ground
-                                                       /// or velocityLimitMax in the air.
-                                                       /// </summary>
-                                                       [SerializeField]
+    /// <summary>
+    /// Working floor for vertical speed, reset every frame by JumpSpeed to velocityLimitMin on
+    /// ground or velocityLimitMax in the air.
+    /// </summary>
+    [SerializeField]
     float velocityLimit = -8f;                         //限制下降速度
     [SerializeField]
     public float velocityLimitMax = -8f;               //最大下降速度
