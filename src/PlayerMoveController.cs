@@ -132,12 +132,12 @@ public class PlayerMoveController : MonoBehaviour
 
             if (v == 0)
             {
-                var _abs_h = h < 0.0f ? -h : h;
-                playerAnimator.SetFloat("MoveSpeed", (_abs_h / 1));
+                var abs_h = h < 0.0f ? -h : h;
+                playerAnimator.SetFloat("MoveSpeed", abs_h);
             }
             else
             {
-                playerAnimator.SetFloat("MoveSpeed", (abs_v / 1));
+                playerAnimator.SetFloat("MoveSpeed", abs_v);
             }
         }
         else
